@@ -68,5 +68,9 @@ namespace AiPlugControl
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(1610809418)]
         public virtual extern bool GetCommand([MarshalAs(UnmanagedType.BStr), Out, In] ref string strCommand);
+
+        public virtual extern event __AiPlug_DataArrivalEventHandler DataArrival;
+
+        public virtual extern event __AiPlug_ErrorRaisedEventHandler ErrorRaised;
     }
 }

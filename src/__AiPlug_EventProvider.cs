@@ -121,6 +121,8 @@ namespace AiPlugControl
                 }
             }
         }
+        event __AiPlug_DataArrivalEventHandler __AiPlug_Event.DataArrival { add { add_DataArrival(value); } remove { remove_DataArrival(value); } }
+        event __AiPlug_ErrorRaisedEventHandler __AiPlug_Event.ErrorRaised { add { add_ErrorRaised(value); } remove { remove_ErrorRaised(value); } }
         public __AiPlug_EventProvider(Object obj)
         {
             m_ConnectionPointContainer = (IConnectionPointContainer)obj;
