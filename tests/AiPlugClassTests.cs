@@ -62,6 +62,17 @@ namespace AiPlugControl.Tests
         }
 
         [Fact]
+        public void AboutBoxReachesTheControl()
+        {
+            TextWriter console = Console.Out;
+            StringWriter shown = new StringWriter();
+            Console.SetOut(shown);
+            new AiPlugClass().ShowAboutBox();
+            Console.SetOut(console);
+            Assert.StartsWith("AiPlug control", shown.ToString());
+        }
+
+        [Fact]
         public void EachDispIdOnTheClassEqualsTheOneOnTheInterface()
         {
             foreach (MethodInfo method in typeof(_AiPlug).GetMethods())
