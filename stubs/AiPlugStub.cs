@@ -74,10 +74,11 @@ namespace AiPlugControl.Stubs
             lock (linkLock)
             {
                 StopPolling();
-                link?.Close();
-                bool wasOpen = link != null;
+                if (link == null)
+                    return false;
+                link.Close();
                 link = null;
-                return wasOpen;
+                return true;
             }
         }
 
@@ -119,10 +120,14 @@ namespace AiPlugControl.Stubs
                 writer.WriteLine(request);
                 reply = reader.ReadLine();
             }
-            string dir = logDir, time = DateTime.Now.ToString("HH:mm:ss.fff ");
+            string dir = logDir;
             if (dir != null && (command || logLowLevel))
-                File.AppendAllText(Path.Combine(dir, DateTime.Now.ToString("yyyyMMdd") + ".log"),
+            {
+                DateTime now = DateTime.Now;
+                string time = now.ToString("HH:mm:ss.fff ");
+                File.AppendAllText(Path.Combine(dir, now.ToString("yyyyMMdd") + ".log"),
                     time + "> " + request + Environment.NewLine + time + "< " + reply + Environment.NewLine);
+            }
             return reply;
         }
 
