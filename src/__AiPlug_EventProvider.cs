@@ -129,6 +129,19 @@ namespace AiPlugControl
         }
         public void Dispose()
         {
+            // Unadvises each sink still advised and releases the connection point, as the last
+            // removal does.
+            lock (this)
+            {
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (__AiPlug_SinkHelper helper in m_aEventSinkHelpers)
+                        m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                    m_ConnectionPoint = null;
+                    m_aEventSinkHelpers = null;
+                }
+            }
             System.GC.SuppressFinalize(this);
         }
     }

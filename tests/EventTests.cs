@@ -64,6 +64,9 @@ namespace AiPlugControl.Tests
             events.ErrorRaised += counted;
             plug.ConnectPci(0);
             Assert.Equal(4, errors);
+            ((System.IDisposable)events).Dispose();
+            plug.ConnectPci(0);
+            Assert.Equal(4, errors);
         }
     }
 }
