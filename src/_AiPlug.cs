@@ -8,7 +8,7 @@ namespace AiPlugControl
     /// Default interface of AiPlugClass. Each DispId here must equal the one on the class, because
     /// calls are dispatched by that id.
     /// </summary>
-    [TypeLibType(4304)]
+    [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
     [Guid("5DAABAD0-8B86-4C06-B729-AE9E50779A24")]
     [ComImport]
     public interface _AiPlug

@@ -8,8 +8,8 @@ namespace AiPlugControl
     /// Source interface for events. Its Guid must equal the one passed to FindConnectionPoint.
     /// </summary>
     [Guid("8FCC1927-21DC-4877-9750-2599C67CB9F4")]
-    [InterfaceType(2)]
-    [TypeLibType(4240)]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
     [ComImport]
     public interface __AiPlug
     {
