@@ -17,13 +17,11 @@ namespace AiPlugControl
 
         private void Init()
         {
-            IConnectionPoint p = null;
             // Must equal the Guid of the __AiPlug source interface, or FindConnectionPoint finds
             // no point for these events.
-            Guid tmp = new Guid(0x8FCC1927, 0x21DC, 0x4877, 0x97, 0x50, 0x25, 0x99, 0xC6, 0x7C, 0xB9, 0xF4);
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out p);
+            Guid sourceIid = new Guid(0x8FCC1927, 0x21DC, 0x4877, 0x97, 0x50, 0x25, 0x99, 0xC6, 0x7C, 0xB9, 0xF4);
+            m_ConnectionPointContainer.FindConnectionPoint(ref sourceIid, out m_ConnectionPoint);
 
-            m_ConnectionPoint = (IConnectionPoint)p;
             m_aEventSinkHelpers = new ArrayList();
 
         }
@@ -39,9 +37,7 @@ namespace AiPlugControl
                     Init();
 
                 __AiPlug_SinkHelper helper = new __AiPlug_SinkHelper();
-                int cookie = 0;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_DataArrivalDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
@@ -86,9 +82,7 @@ namespace AiPlugControl
                     Init();
 
                 __AiPlug_SinkHelper helper = new __AiPlug_SinkHelper();
-                int cookie = 0;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_ErrorRaisedDelegate = handler;
                 m_aEventSinkHelpers.Add(helper);
             }
