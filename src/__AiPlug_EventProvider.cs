@@ -55,12 +55,10 @@ namespace AiPlugControl
                     __AiPlug_SinkHelper helper = (__AiPlug_SinkHelper)m_aEventSinkHelpers[index];
                     // Only the first helper holding this handler is removed. If no helper holds
                     // it, nothing changes.
-                    if ((helper.m_DataArrivalDelegate != null && helper.m_DataArrivalDelegate.Equals(handler)) == true)
+                    if (helper.m_DataArrivalDelegate != null && helper.m_DataArrivalDelegate.Equals(handler))
                     {
-                        {
-                            m_aEventSinkHelpers.RemoveAt(index);
-                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                        }
+                        m_aEventSinkHelpers.RemoveAt(index);
+                        m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                         // count was read before RemoveAt, so this runs when the last sink is gone.
                         // The connection point is then released, and the next add runs Init again.
                         if (count <= 1)
@@ -98,12 +96,10 @@ namespace AiPlugControl
                 for (int index = 0; index < count; index++)
                 {
                     __AiPlug_SinkHelper helper = (__AiPlug_SinkHelper)m_aEventSinkHelpers[index];
-                    if ((helper.m_ErrorRaisedDelegate != null && helper.m_ErrorRaisedDelegate.Equals(handler)) == true)
+                    if (helper.m_ErrorRaisedDelegate != null && helper.m_ErrorRaisedDelegate.Equals(handler))
                     {
-                        {
-                            m_aEventSinkHelpers.RemoveAt(index);
-                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                        }
+                        m_aEventSinkHelpers.RemoveAt(index);
+                        m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                         if (count <= 1)
                         {
                             Marshal.ReleaseComObject(m_ConnectionPoint);
